@@ -25,6 +25,36 @@ namespace HTML11 {
         OneTickTimer refreshTimer;
         OneTickTimer documentSavedTimer;
 
+        public PreviewManager(VSServices vs) {
+            this.vs = vs;
+            // The event objects are kept in fields, or their subscriptions end when they are collected.
+            events = vs.GetDTE().Events;
+            windowEvents = events.get_WindowEvents(null);
+            windowEvents.WindowActivated += OnWindowActivated;
+            documentEvents = events.get_DocumentEvents(null);
+            documentEvents.DocumentSaved += OnDocumentSaved;
+            textEditorEvents = events.get_TextEditorEvents(null);
+            textEditorEvents.LineChanged += OnLineChanged;
+            System.Windows.Application.Current.Activated += OnAppActivated;
+            System.Windows.Application.Current.Deactivated += OnAppDeactivated;
+            refreshTimer = new OneTickTimer(500);
+            refreshTimer.Tick += OnRefreshTimer;
+            documentSavedTimer = new OneTickTimer(500);
+            documentSavedTimer.Tick += OnDocumentSavedTimer;
+        }
+
+        public void Close() {
+            windowEvents.WindowActivated -= OnWindowActivated;
+            documentEvents.DocumentSaved -= OnDocumentSaved;
+            textEditorEvents.LineChanged -= OnLineChanged;
+            System.Windows.Application.Current.Activated -= OnAppActivated;
+            System.Windows.Application.Current.Deactivated -= OnAppDeactivated;
+            refreshTimer.Tick -= OnRefreshTimer;
+            refreshTimer.Stop();
+            documentSavedTimer.Tick -= OnDocumentSavedTimer;
+            documentSavedTimer.Stop();
+        }
+
         /// <summary>
         /// Restarting both timers collapses bursts of events into a single load and a single
         /// refresh.
