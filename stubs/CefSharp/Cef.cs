@@ -20,11 +20,8 @@ namespace CefSharp
     //
     public static class Cef
     {
-        public static bool IsInitialized { get; private set; }
-
         public static bool Initialize(CefSettingsBase settings)
         {
-            IsInitialized = true;
             return true;
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the CefSharp.Wpf package's browser control: see Cef.cs. It renders nothing; Load
-// records the address and reports the load as ended, so that the code around it can run.
+// only reports the load as ended, so that the code around it can run.
 using System;
 using System.Windows.Controls;
 
@@ -22,7 +22,6 @@ namespace CefSharp
     public interface IWebBrowser : IDisposable
     {
         event EventHandler<LoadingStateChangedEventArgs> LoadingStateChanged;
-        string Address { get; }
         bool IsBrowserInitialized { get; }
         bool IsDisposed { get; }
         void Load(string url);
@@ -48,15 +47,12 @@ namespace CefSharp.Wpf
     {
         public event EventHandler<LoadingStateChangedEventArgs> LoadingStateChanged;
 
-        public string Address { get; private set; }
-
         public bool IsBrowserInitialized { get { return !IsDisposed; } }
 
         public bool IsDisposed { get; private set; }
 
         public void Load(string url)
         {
-            Address = url;
             LoadingStateChanged?.Invoke(this, new LoadingStateChangedEventArgs(false));
         }
 

@@ -26,7 +26,7 @@ namespace HTML11.WebServer
         //
         protected override async Task RespondAsync(Request request, Stream stream)
         {
-            string file = Core.FileRequestResolver.ToFile(request.target.Split('?')[0]);
+            string file = Core.FileRequestResolver.ToFile(request.target);
             if (!File.Exists(file))
             {
                 await WriteResponseAsync(stream, 404, "Not Found", new List<KeyValuePair<string, string>>(), Encoding.UTF8.GetBytes("Not Found"));
