@@ -17,7 +17,7 @@ namespace HTML11.Tests
         {
             string directory = TestData.NewDirectory();
             string page = Path.Combine(directory, "page.html");
-            File.WriteAllText(page, "<html><head><meta name=\"viewport\" content=\"width=device-width\"><script>document.title = innerWidth + '|' + navigator.userAgent;</script></head><body></body></html>");
+            File.WriteAllText(page, "<html><head><meta name=\"viewport\" content=\"width=device-width\"><script>document.title = innerWidth + '|' + ('ontouchstart' in window) + '|' + navigator.userAgent;</script></head><body></body></html>");
             int port = NetworkUtils.GetAvailablePort(49994);
             Process chromium = TestData.Start("chromium", "--headless --log-level=3 --no-sandbox --disable-gpu --disable-quic --no-first-run --disable-background-networking " +
                 "--disable-component-update --disable-sync --user-data-dir=" + Path.Combine(directory, "profile") + " --remote-debugging-port=" + port + " " + new Uri(page).AbsoluteUri);
@@ -31,7 +31,8 @@ namespace HTML11.Tests
                 DeviceEmulation emulation = new DeviceEmulation(port, page, device);
                 Assert.True(await emulation.ApplyAsync());
 
-                Assert.True(TestData.WaitFor(() => title() == device.viewport.width + "|" + device.userAgent), title());
+                // Width, touch (every device has it) and user agent: each comes from its own command
+                Assert.True(TestData.WaitFor(() => title() == device.viewport.width + "|true|" + device.userAgent), title());
                 Assert.NotEqual(desktopWidth, device.viewport.width.ToString());
             }
             finally

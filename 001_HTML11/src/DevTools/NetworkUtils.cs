@@ -82,7 +82,6 @@ namespace HTML11.DevTools
         //
         public static async Task SendAsync(ClientWebSocket ws, ProtocolCommand command)
         {
-            // Every command keeps the default id of 1, so replies cannot be told apart by id.
             var commandAsJson = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(command));
             await ws.SendAsync(new ArraySegment<byte>(commandAsJson), WebSocketMessageType.Text, true, CancellationToken.None);
         }

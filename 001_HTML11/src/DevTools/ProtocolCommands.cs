@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using System.Threading;
 
 namespace HTML11.DevTools
 {
@@ -16,9 +17,10 @@ namespace HTML11.DevTools
         [JsonProperty(PropertyName = "params")]
         public object p;  // Different types as defined by the protocol
         /// <summary>
-        /// Every command uses id 1.
+        /// Each command has an id of its own: Chromium refuses a command whose id is still in flight.
         /// </summary>
-        public int id = 1;
+        public int id = Interlocked.Increment(ref lastId);
+        static int lastId;
     }
 
     //
