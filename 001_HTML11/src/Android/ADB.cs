@@ -50,7 +50,8 @@ namespace HTML11.Android
                 FileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Android\Sdk\platform-tools\adb.exe"),
             };
             // The process is not awaited, so adb failures after launch go unreported.
-            Process.Start(processInfo);
+            // Disposing releases the handle only; adb runs on.
+            Process.Start(processInfo)?.Dispose();
         }
     }
 }

@@ -72,8 +72,16 @@ namespace HTML11.DevTools
             // Zero turns off client keep-alive pings on the DevTools socket.
             result.Options.KeepAliveInterval = TimeSpan.Zero;
 
-            // Connect
-            await result.ConnectAsync(new Uri(ws), CancellationToken.None);
+            // Connect, releasing the client when the connection fails
+            try
+            {
+                await result.ConnectAsync(new Uri(ws), CancellationToken.None);
+            }
+            catch
+            {
+                result.Dispose();
+                throw;
+            }
             return result;
         }
 
