@@ -80,8 +80,8 @@ namespace HTML11 {
             return null;
         }
 
-        BrowserControl CreateBrowser(MemoryPage file) {
-            BrowserControl browser = new BrowserControl(isMobile ? (BaseBrowser)new MobileBrowser(file) : new Browser(file, null));
+        BrowserControl CreateBrowser(MemoryPage page) {
+            BrowserControl browser = new BrowserControl(isMobile ? (BaseBrowser)new MobileBrowser(page) : new Browser(page, null));
             browsers.Add(browser);
             browsersGrid.Children.Add(browser.GetControl());
             return browser;

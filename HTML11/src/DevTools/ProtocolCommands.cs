@@ -15,7 +15,7 @@ namespace HTML11.DevTools
         /// "params" is a C# keyword, so the field gets another name and is mapped back in JSON.
         /// </summary>
         [JsonProperty(PropertyName = "params")]
-        public object p;  // Different types as defined by the protocol
+        public object parameters;  // Different types as defined by the protocol
         /// <summary>
         /// Each command has an id of its own: Chromium refuses a command whose id is still in flight.
         /// </summary>
@@ -33,7 +33,7 @@ namespace HTML11.DevTools
         public EmulationSetDeviceMetricsOverrideCommand(DeviceDescriptor.Viewport viewport)
         {
             method = "Emulation.setDeviceMetricsOverride";
-            p = new Params(viewport);
+            parameters = new Params(viewport);
         }
 
         // Params
@@ -97,7 +97,7 @@ namespace HTML11.DevTools
         public PageNavigateCommand(string url)
         {
             method = "Page.navigate";
-            p = new Params(url);
+            parameters = new Params(url);
         }
 
         // Params
@@ -121,7 +121,7 @@ namespace HTML11.DevTools
         public EmulationSetTouchEmulationEnabledCommand()
         {
             method = "Emulation.setTouchEmulationEnabled";
-            p = new Params();
+            parameters = new Params();
         }
 
         // Params
@@ -144,7 +144,7 @@ namespace HTML11.DevTools
         public EmulationSetScrollbarsHiddenCommand()
         {
             method = "Emulation.setScrollbarsHidden";
-            p = new Params();
+            parameters = new Params();
         }
 
         // Params
@@ -167,7 +167,7 @@ namespace HTML11.DevTools
         public NetworkSetUserAgentOverrideCommand(string userAgent)
         {
             method = "Network.setUserAgentOverride";
-            p = new Params(userAgent);
+            parameters = new Params(userAgent);
         }
 
         // Params
