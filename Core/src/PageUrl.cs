@@ -122,14 +122,12 @@ namespace Core
         {
             // Ensures exactly one slash between the project address and the relative page address
             // when the project address lacks a trailing one.
-            string fullProjectUrl = projectUrl;
-
-            if (!fullProjectUrl.EndsWith("/"))
+            if (!projectUrl.EndsWith("/"))
             {
-                fullProjectUrl += "/";
+                projectUrl += "/";
             }
 
-            return fullProjectUrl;
+            return projectUrl;
         }
     }
 }

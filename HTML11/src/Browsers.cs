@@ -81,7 +81,7 @@ namespace HTML11 {
         }
 
         BrowserControl CreateBrowser(MemoryPage page) {
-            BrowserControl browser = new BrowserControl(isMobile ? (BaseBrowser)new MobileBrowser(page) : new Browser(page, null));
+            BrowserControl browser = new BrowserControl(isMobile ? new MobileBrowser(page) : new Browser(page, null));
             browsers.Add(browser);
             browsersGrid.Children.Add(browser.GetControl());
             return browser;

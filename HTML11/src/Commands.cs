@@ -55,8 +55,8 @@ namespace HTML11 {
             // Registration is the only dynamic command, because its visibility depends on the
             // license state at query time.
             mcs.AddCommand(CreateDynamicMenuCommand(
-                new System.EventHandler((object sender, EventArgs e) => { OnRegistration(); }),
-                new System.EventHandler((object sender, EventArgs e) => { OnRegistrationQueryStatus(sender); }),
+                (sender, e) => { OnRegistration(); },
+                (sender, e) => { OnRegistrationQueryStatus(sender); },
                 cmdidRegistration));
         }
 
@@ -89,14 +89,14 @@ namespace HTML11 {
         /// </summary>
         void AddCommand(Action command, uint cmdid) {
             mcs.AddCommand(CreateMenuCommand(
-                new System.EventHandler((object sender, EventArgs args) => {
+                (sender, args) => {
                     try {
                         command();
                     }
                     catch (Exception e) {
                         ExceptionHandler.UnhandledException(e);
                     }
-                }),
+                },
                 cmdid));
         }
 

@@ -15,9 +15,6 @@ namespace HTML11
         //
         public static string LoadResource(string resource)
         {
-            // Ready to load
-            string content;
-
             // Load resource
             using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("HTML11." + resource))
             {
@@ -25,12 +22,9 @@ namespace HTML11
                 // null stream and the reader constructor throws.
                 using (StreamReader reader = new StreamReader(stream))
                 {
-                    content = reader.ReadToEnd();
+                    return reader.ReadToEnd();
                 }
             }
-
-            // Return loaded content
-            return content;
         }
 
         //

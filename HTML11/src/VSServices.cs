@@ -93,8 +93,7 @@ namespace HTML11
             // Reads the whole document from start to end point, including unsaved edits in the
             // editor.
             TextDocument textDocument = (TextDocument)document.Object("TextDocument");
-            string text = textDocument.StartPoint.CreateEditPoint().GetText(textDocument.EndPoint);
-            return text;
+            return textDocument.StartPoint.CreateEditPoint().GetText(textDocument.EndPoint);
         }
 
         //
