@@ -13,7 +13,7 @@ namespace HTML11
     // Visual Studio package entry point
     //
     [PackageRegistrationAttribute(UseManagedResourcesOnly = true, AllowsBackgroundLoading = true)]
-    [Guid("6aea3ebd-b7a8-4eb1-9436-53f1105f4d76")]
+    [Guid(GuidList.guidPkgString)]
     [ProvideMenuResource("Menus.ctmenu", 1)]
     [ProvideToolWindow(typeof(ToolWindow))]
     [ProvideToolWindow(typeof(MobileToolWindow))]

@@ -39,7 +39,7 @@ namespace HTML11.DevTools
             ports.Sort();
 
             // Find first empty port
-            for (int i = startingPort; i < 65535; i++)
+            for (int i = startingPort; i < IPEndPoint.MaxPort; i++)
             {
                 if (!ports.Contains(i))
                 {
