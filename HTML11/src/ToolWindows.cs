@@ -47,7 +47,7 @@ namespace HTML11
         }
 
         //
-        // Refresh the page currendly loaded in the ToolWindows
+        // Refresh the page currently loaded in the ToolWindows
         //
         public async Task RefreshCurrentPageAsync()
         {

@@ -12,7 +12,7 @@ namespace HTML11
     //
     // Visual Studio package entry point
     //
-    [PackageRegistrationAttribute(UseManagedResourcesOnly = true, AllowsBackgroundLoading = true)]
+    [PackageRegistration(UseManagedResourcesOnly = true, AllowsBackgroundLoading = true)]
     [Guid(GuidList.guidPkgString)]
     [ProvideMenuResource("Menus.ctmenu", 1)]
     [ProvideToolWindow(typeof(ToolWindow))]

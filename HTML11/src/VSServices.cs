@@ -29,8 +29,8 @@ namespace HTML11
         {
             package = package_;
             serviceProvider = package;
-            // These lookups use "as" and may yield null when a service is unavailable; the MCS
-            // cast throws instead of yielding null.
+            // These lookups may yield null when a service is unavailable; the MCS cast yields null
+            // then too, and throws only for a service of another type.
             dte = serviceProvider.GetService(typeof(SDTE)) as DTE2;
             vsShell = serviceProvider.GetService(typeof(SVsShell)) as IVsShell;
             mcs = (OleMenuCommandService)serviceProvider.GetService(typeof(IMenuCommandService));

@@ -48,7 +48,7 @@ namespace HTML11.DevTools
                 }
             }
 
-            // We failed to locate at match
+            // We failed to locate a match
             return null;
         }
 

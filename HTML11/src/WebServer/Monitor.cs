@@ -15,7 +15,7 @@ namespace HTML11.WebServer
         //
         public static async Task<bool> IsServerRunningAsync(string url)
         {
-            // Check for server anwering
+            // Check for server answering
             using (WebClient wc = new WebClient())
             {
                 // Any non-blank response body counts as running; an empty body counts as not
